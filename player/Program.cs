@@ -49,7 +49,7 @@ public static class Program
                 GameObject panel = Obj("function_panel", "door1", "door2",
                     "tip_panel[tip_bg,laba_bg,button_tipok,button_tipYes,button_tipNo]",
                     "help_panel[help_GameState,button_helpGameState,button_helpGamePoint,button_helpclose,button_helpnext,button_helpprevious]",
-                    "config_panel[config_keys[config1right,config2right,config3right,config4right,config5right],config6right,config7right,musicbar1,musicbar2,button_configok,button_configdefault]",
+                    "config_panel[config1right,config2right,config3right,config4right,config5right,config6right,config7right,musicbar1,musicbar2,button_configok,button_configdefault]",
                     "exit_panel[ST_exittotalscore,ST_exittodayscore,button_saveexit,button_unsaveexit]",
                     "quit_panel[button_quitall,button_quitclose]",
                     "item_panel[button_item1buy,button_item2buy,button_itemclose]",

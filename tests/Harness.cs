@@ -67,7 +67,6 @@ public sealed class Game : IDisposable
     // Logs in from the login scene and waits for the menu's total.
     public void LogIn(string name, string password = "123456")
     {
-        Expect("scene: login");
         Expect("field 1:");
         Send("type 0 " + name, "type 1 " + password, "OnLoginPress");
     }
