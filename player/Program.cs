@@ -98,8 +98,9 @@ public static class Program
                     pieces[i] = Engine.Asset("piece" + i);
                     Engine.AddScript<Piece>(pieces[i], p => { p.type = type; });
                 }
+                GameObject controller = Obj("game_controller");
                 Engine.AddScript<sliderController>(Obj("bar_score"), c => { });
-                Engine.AddScript<game_controller>(Obj("game_controller"), c => { c.pieces = pieces; });
+                Engine.AddScript<game_controller>(controller, c => { c.pieces = pieces; });
                 break;
             case "search":
                 GameObject ball = Obj("fireball");

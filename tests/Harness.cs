@@ -71,6 +71,23 @@ public sealed class Game : IDisposable
         Send("type 0 " + name, "type 1 " + password, "OnLoginPress");
     }
 
+    // Logs in and starts a game from the menu.
+    public void StartGame(string name)
+    {
+        LogIn(name);
+        Expect("scene: menu");
+        Expect("spritetext_mainscore:");
+        Send("OnStartPress");
+        Expect("scene: game");
+    }
+
+    // The boards printed after each step, rows from the top, cells as types.
+    public static List<int[][]> Boards(string output)
+    {
+        return Regex.Matches(output, "board:\n((?:(?: +\\d+)+\n)+)").Select(m => m.Groups[1].Value.TrimEnd('\n').Split('\n')
+            .Select(row => row.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray()).ToArray()).ToList();
+    }
+
     public void Dispose()
     {
         if (!process.HasExited) process.Kill();
@@ -93,9 +110,10 @@ public sealed class Server : IDisposable
     public readonly GameServer Stand;
     public readonly string Accounts = Path.GetTempFileName();
 
-    public Server(string version = "1.1")
+    public Server(string version = "1.1", params string[] moreAccounts)
     {
         File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.txt"), Accounts, true);
+        File.AppendAllLines(Accounts, moreAccounts);
         Stand = new GameServer(Accounts, version);
         Stand.Start(Port);
     }
