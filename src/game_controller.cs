@@ -66,8 +66,8 @@ public class game_controller : MonoBehaviour
             lastSlotScore = "0";
         }
         grid = level + 3;
-        currentTotalScore = string.Empty;
-        currentTodayScore = string.Empty;
+        currentTotalScore = lastTotalScore;
+        currentTodayScore = lastTodayScore;
         isLuckCard = false;
 
         ST_totalscore = GameObject.Find("spritetext_totalscore").GetComponent<SpriteText>();
