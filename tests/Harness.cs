@@ -72,13 +72,13 @@ public sealed class Game : IDisposable
     }
 
     // Logs in and starts a game from the menu.
-    public void StartGame(string name)
+    public void StartGame(string name, string scene = "game")
     {
         LogIn(name);
         Expect("scene: menu");
         Expect("spritetext_mainscore:");
         Send("OnStartPress");
-        Expect("scene: game");
+        Expect("scene: " + scene);
     }
 
     // The boards printed after each step, rows from the top, cells as types.

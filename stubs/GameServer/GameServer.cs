@@ -129,7 +129,11 @@ public class GameServer
             StreamReader reader = new StreamReader(stream, new UTF8Encoding(false));
             string line;
             while ((line = reader.ReadLine()) != null)
-                lock (state) Handle(s, line.Split('%'));
+                lock (state)
+                {
+                    try { Handle(s, line.Split('%')); }
+                    catch (Exception e) { System.Console.WriteLine("refused " + line + ": " + e.Message); }
+                }
         }
         catch (IOException) { }
         catch (ObjectDisposedException) { }
