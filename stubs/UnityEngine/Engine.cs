@@ -84,6 +84,14 @@ namespace UnityEngine
                 frameTime = now;
                 keyDown = KeyCode.None;
                 typed.Clear();
+                for (int i = 0; i < behaviours.Count; i++)
+                {
+                    MonoBehaviour b = behaviours[i];
+                    if (!Alive(b) || b.started) continue;
+                    b.started = true;
+                    IEnumerator r = Call(b, "Start", null) as IEnumerator;
+                    if (r != null) StartRoutine(b, r);
+                }
                 if (frameTime >= waitUntil)
                 {
                     string line;
@@ -93,14 +101,6 @@ namespace UnityEngine
                 currentEvent = new Event { keyCode = keyDown };
                 beforeUpdate();
 
-                for (int i = 0; i < behaviours.Count; i++)
-                {
-                    MonoBehaviour b = behaviours[i];
-                    if (!Alive(b) || b.started) continue;
-                    b.started = true;
-                    IEnumerator r = Call(b, "Start", null) as IEnumerator;
-                    if (r != null) StartRoutine(b, r);
-                }
                 foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "Update", null);
                 foreach (GameObject go in objects.ToArray())
                 {
