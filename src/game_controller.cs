@@ -392,9 +392,10 @@ public class game_controller : MonoBehaviour
             PrintBoard();
             int bet = (int)scoreEachType * lines;
             List<PStruct> cleared = new List<PStruct>();
-            foreach (List<PStruct> group in Groups(Types()))
+            int[,] types = Types();
+            foreach (List<PStruct> group in Groups(types))
             {
-                int gemType = Types()[int.Parse(group[0].x), int.Parse(group[0].y)];
+                int gemType = types[int.Parse(group[0].x), int.Parse(group[0].y)];
                 int pay = Pay(bet, gemType, group.Count);
                 print("group of " + group.Count + " type " + gemType + " pays " + pay);
                 win += pay;
@@ -407,7 +408,7 @@ public class game_controller : MonoBehaviour
                 {
                     for (int y = 0; y < grid; y++)
                     {
-                        if (board[x, y].GetComponent<Piece>().type == 15)
+                        if (types[x, y] == 15)
                         {
                             cleared.Add(new PStruct(x + "", y + ""));
                             if (brickArray[level - 1] < 15) brickArray[level - 1]++;
