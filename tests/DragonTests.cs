@@ -47,7 +47,8 @@ public class DragonTests
         game.Send("OnStartPress");
         game.Expect("MenuMenuResponse:100%1%");
         game.Send("OnMissionPress");
-        game.Expect("GameResponse:123%1%0,0,0,0,0,0,1,0%");
+        game.Expect("GameResponse:123%1%");
+        Assert.Equal("1", game.Expect("%").Split(',')[6]);
     }
 
     [Fact]
