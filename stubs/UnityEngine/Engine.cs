@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -29,8 +30,7 @@ namespace UnityEngine
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        internal static List<Pending> invokes = new List<Pending>();
-        internal static List<Pending> routines = new List<Pending>();
+        internal static List<Pending> pending = new List<Pending>();
         internal static List<string> guiItems = new List<string>();
         internal static Dictionary<int, string> typed = new Dictionary<int, string>();
         internal static int fieldCount;
@@ -107,23 +107,19 @@ namespace UnityEngine
                     Rigidbody body = go.active ? go.components.Find(c => c is Rigidbody) as Rigidbody : null;
                     if (body != null && !body.sleeping) go.transform.position = go.transform.position + body.velocity * deltaTime;
                 }
-                foreach (Pending p in invokes.ToArray())
+                foreach (Pending p in pending.ToArray())
                 {
-                    if (p.frame == frame || frameTime < p.due || !invokes.Contains(p)) continue;
-                    invokes.Remove(p);
-                    if (!p.owner.destroyed) Call(p.owner, p.method, null);
-                }
-                foreach (Pending p in routines.ToArray())
-                {
-                    if (p.frame == frame || frameTime < p.due || !routines.Contains(p)) continue;
-                    routines.Remove(p);
-                    if (!p.owner.destroyed) Step(p.owner, p.routine);
+                    if (p.frame == frame || frameTime < p.due || !pending.Contains(p)) continue;
+                    pending.Remove(p);
+                    if (p.owner.destroyed) continue;
+                    if (p.routine != null) Step(p.owner, p.routine);
+                    else Call(p.owner, p.method, null);
                 }
 
                 guiItems.Clear();
                 fieldCount = 0;
                 foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "OnGUI", null);
-                if (!guiItems.SequenceEqualTo(lastGui))
+                if (!guiItems.SequenceEqual(lastGui))
                 {
                     Print("gui:" + (guiItems.Count == 0 ? " (none)" : string.Empty));
                     foreach (string item in guiItems) Print("  " + item);
@@ -142,13 +138,6 @@ namespace UnityEngine
                 }
                 Thread.Sleep(10);
             }
-        }
-
-        private static bool SequenceEqualTo(this List<string> a, List<string> b)
-        {
-            if (a.Count != b.Count) return false;
-            for (int i = 0; i < a.Count; i++) if (a[i] != b[i]) return false;
-            return true;
         }
 
         private static void Load(string level, Action<string> buildScene)
@@ -202,7 +191,7 @@ namespace UnityEngine
             WaitForSeconds wait = routine.Current as WaitForSeconds;
             Pending p = new Pending(owner, null, frameTime + (wait == null ? 0 : wait.seconds));
             p.routine = routine;
-            routines.Add(p);
+            pending.Add(p);
         }
 
         internal static void MarkDestroy(Object o) { toDestroy.Add(o); }
@@ -227,8 +216,7 @@ namespace UnityEngine
                 c.destroyed = true;
                 behaviours.Remove(c as MonoBehaviour);
             }
-            invokes.RemoveAll(p => p.owner.gameObject == go);
-            routines.RemoveAll(p => p.owner.gameObject == go);
+            pending.RemoveAll(p => p.owner.gameObject == go);
         }
 
         // One input line: the mouse's and the keyboard's stand-in.

@@ -172,7 +172,7 @@ namespace UnityEngine
             return new Coroutine();
         }
 
-        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Pending(this, methodName, Time.time + time)); }
+        public void Invoke(string methodName, float time) { Engine.pending.Add(new Engine.Pending(this, methodName, Time.time + time)); }
     }
 
     public class Renderer : Component
