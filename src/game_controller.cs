@@ -209,6 +209,34 @@ public class game_controller : MonoBehaviour
         changeScoreBy10(string.Empty);
     }
 
+    //配置面板设置的按键: 开始, 加线, 减线, 单线点数加减
+    void OnGUI()
+    {
+        Event e = Event.current;
+        if (e.type != EventType.KeyDown || function_controller.isConfig) return;
+        string key = function_controller.ConvertInputToString(e.keyCode);
+        if (key == string.Empty) return;
+        if (key == function_controller.configS1 && function_controller.config1checked)
+            OnStartPress();
+        else if (key == function_controller.configS2 && function_controller.config2checked && buttons[1].controlIsEnabled)
+            OnLineAddPress();
+        else if (key == function_controller.configS3 && function_controller.config3checked && buttons[2].controlIsEnabled)
+            OnLineSubPress();
+        else if (key == function_controller.configS4 && function_controller.config4checked && buttons[0].controlIsEnabled)
+            MoveScoreBar(10);
+        else if (key == function_controller.configS5 && function_controller.config5checked && buttons[0].controlIsEnabled)
+            MoveScoreBar(-10);
+    }
+
+    //bar_score 移动一格(0.05, 单线10点), 10到200之间
+    private void MoveScoreBar(int step)
+    {
+        if (scoreEachType + step < 10 || scoreEachType + step > 200) return;
+        GameObject bar = GameObject.Find("bar_score");
+        bar.GetComponent<UISlider>().Value = (scoreEachType + step) / 200f;
+        bar.SendMessage("OnScoreBarMove");
+    }
+
     private void OnStartPress()
     {
         if (isPlaying || !buttons[0].controlIsEnabled) return;

@@ -226,6 +226,7 @@ public class login_controller : MonoBehaviour
                     SmartFox.Connection.Login("MyMultiGameRoom2", loginName, loginPwd);
                 }
                 lastLoginName = loginName;
+                PlayerPrefs.SetString("loginName", loginName);
                 if (rememberAccount == true)
                 {
                     PlayerPrefs.SetString("account", loginName);

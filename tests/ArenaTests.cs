@@ -18,8 +18,7 @@ public class ArenaTests
         using Server server = new Server();
         using (Game game = Stone(server, "alice"))
         {
-            game.Expect("field 0: \n  field 1: \n  field 2: \n  label: 5000");
-            game.Expect("stoneResponse:113%1%100000");
+            game.ExpectAll("field 0: \n  field 1: \n  field 2: \n  label: 5000", "stoneResponse:113%1%100000");
             game.Send("show bar_betscore", "OnClose");
             game.Expect("bar_betscore: active=True position=(0, 0, 0) Value=0.05");
             game.Expect("scene: menu");
@@ -94,7 +93,7 @@ public class ArenaTests
         alice.Send("BaiLei", "type 0 locked", "Radio0Select", "ScoreSub", "type 1 abc", "type 2 abc", "OnBaiLeiPress");
         alice.Expect("stoneResponse:106%1%1");
         alice.Send("LeiTaiList");
-        alice.Expect("label: 1/1");
+        alice.Expect("stoneResponse:109");
         alice.Send("OnPress 1", "Radio4Select", "ChallengeOK");
         alice.Expect("label:  不能挑战自己的擂台 ");
         alice.Expect("label: 1/1");
@@ -102,30 +101,31 @@ public class ArenaTests
         using (Game poor = Stone(server, "poor"))
         {
             poor.Send("LeiTaiList");
-            poor.Expect("label: 1/1");
+            poor.Expect("stoneResponse:109");
             poor.Send("OnPress 1", "Radio3Select", "ChallengeOK");
             poor.Expect("label: 游戏点数少于擂台点数");
         }
 
         using Game bob = Stone(server, "bob");
         bob.Send("LeiTaiList");
-        bob.Expect("label: 1/1");
+        bob.Expect("stoneResponse:109");
         bob.Send("OnPress 0", "type 0 wrong", "LoginOK");
         bob.Expect("label: 密码错误！");
         bob.Send("type 0 abc", "LoginOK");
         bob.Expect("stoneResponse:107%1%1");
         bob.Send("Radio5Select", "ChallengeOK");
         bob.Expect("stoneResponse:108%1%0%1%2%5000");
+        bob.Expect("label: alice\n  label: bob\n");
         bob.Send("show jiesuan");
         bob.Expect("children=[win(inactive), lost, plane(inactive), panel_VS, panel_VS1(inactive), result(inactive), timeout(inactive), butBack, shitou(inactive), shitou2(inactive), jiandao, jiandao2(inactive), bu(inactive), bu2, betscore]");
         bob.Send("LeiTaiList");
-        bob.Expect("label: 1/1");
+        bob.Expect("stoneResponse:109");
         bob.Send("OnPress 1", "Radio5Select", "ChallengeOK");
         bob.Expect("stoneResponse:108%1%1%0%2%5100");
         bob.Send("show jiesuan");
         bob.Expect("children=[win, lost(inactive), plane(inactive), panel_VS, panel_VS1(inactive), result(inactive), timeout(inactive), butBack, shitou, shitou2(inactive), jiandao(inactive), jiandao2(inactive), bu(inactive), bu2, betscore]");
         bob.Send("LeiTaiList");
-        bob.Expect("label: 1/1");
+        bob.Expect("stoneResponse:109");
         bob.Send("OnPress 0", "show jiesuan");
         bob.Expect("label: locked\n  label: alice\n  label: bob\n  label: 5000");
         bob.Expect("children=[win(inactive), lost(inactive), plane(inactive), panel_VS(inactive), panel_VS1, result, timeout(inactive), butBack, shitou(inactive), shitou2(inactive), jiandao, jiandao2(inactive), bu(inactive), bu2, betscore]");

@@ -59,8 +59,7 @@ public class ExtrasTests
         game.Expect("label: 无游戏记录，不能使用大喇叭！");
         PlayARound(game);
         game.Send("OnItem1UsePress", "type 0 hello", "OnItem1UseConfirm");
-        game.Expect("label: 道具使用成功！");
-        game.Expect("label: alice:hello", 20);
+        game.ExpectAll("label: 道具使用成功！", "label: alice:hello");
         bob.Expect("label: alice:hello", 20);
         game.Send("OnItem1UsePress", "type 0 again", "OnItem1UseConfirm");
         game.Expect("label: 三分钟内只能发送一条喇叭消息！");
@@ -77,8 +76,7 @@ public class ExtrasTests
         game.Send("wait 3.5", "OnItemPress", "type 1 2", "OnItem2BuyPress", "wait 0.5", "OnItemPress");
         game.Expect("spritetext_item2: 2");
         game.Send("OnItem2UsePress", "OnItem2UseConfirm");
-        game.Expect("spritetext_item2: 1");
-        game.Expect("label: 道具使用成功！");
+        game.ExpectAll("spritetext_item2: 1", "label: 道具使用成功！");
         game.Send("wait 3.5", "OnItem2UsePress", "OnItem2UseConfirm");
         game.Expect("label: 该道具每局只能使用一次！");
     }
@@ -94,8 +92,7 @@ public class ExtrasTests
         game.Send("OnMissionPress");
         game.Expect("label: 10/10");
         game.Send("Mission1Done");
-        game.Expect("field 0: 恭喜您！完成任务");
-        game.Expect("GameResponse:123%1%2,");
+        game.ExpectAll("field 0: 恭喜您！完成任务", "GameResponse:123%1%2,");
         game.Send("show doneMissionTip1", "show button_mission1");
         game.Expect("doneMissionTip1: active=True");
         game.Expect("button_mission1: active=False");

@@ -38,6 +38,33 @@ public class GameTests
         game.Expect("spritetext_bet: 40");
     }
 
+    // The config panel's keys: Enter starts a round, the arrows change the lines and the points a line;
+    // a key set anew replaces the old one, and an unticked key does nothing.
+    [Fact]
+    public void TheConfigKeys_PlayTheGame_ANewKeyReplacesTheOld_AnUntickedOneDoesNothing()
+    {
+        using Server server = new Server();
+        using Game game = new Game(server.Port);
+        game.StartGame("alice");
+        game.Send("key Return");
+        game.Expect("GameResponse:102%1%0%99990%0");
+        game.Expect("GameResponse:105%1%");
+        game.Send("key RightArrow", "key RightArrow", "key LeftArrow", "key UpArrow", "key UpArrow", "key DownArrow");
+        game.Expect("spritetext_lines: 3");
+        game.Expect("spritetext_lines: 2");
+        game.Expect("spritetext_scoreeachtype: 30");
+        game.Expect("spritetext_scoreeachtype: 20");
+        game.Expect("spritetext_bet: 40");
+        game.Send("OnConfigPressed", "type 0 x", "key S", "OnConfigCheckBox2Press", "OnConfigOKPress");
+        game.Expect("field 0: S");
+        game.Expect("gui: (none)");
+        game.Send("key Return", "key RightArrow", "show button_start");
+        string before = game.Expect("show button_start: active=True position=(0, 0, 0) enabled=True");
+        Assert.DoesNotContain("spritetext_lines:", before);
+        game.Send("key S");
+        game.Expect("GameResponse:102%1%0%");
+    }
+
     [Fact]
     public void ARound_TakesTheBet_PlaysTheBoard_AndCreditsTheWin()
     {

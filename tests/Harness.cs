@@ -62,6 +62,19 @@ public sealed class Game : IDisposable
         throw new Xunit.Sdk.XunitException("expected \"" + text + "\" after:\n" + Output.Substring(seen) + "\n--- whole output:\n" + Output);
     }
 
+    // Waits for each of the texts after what was last expected, in any order.
+    public void ExpectAll(params string[] texts)
+    {
+        int from = seen, end = seen;
+        foreach (string text in texts)
+        {
+            seen = from;
+            Expect(text);
+            end = Math.Max(end, seen);
+        }
+        seen = end;
+    }
+
     public bool Exits(int seconds = 10) { return process.WaitForExit(seconds * 1000); }
 
     // Logs in from the login scene and waits for the menu's total.

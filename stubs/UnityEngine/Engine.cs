@@ -98,7 +98,7 @@ namespace UnityEngine
                     if (lines.TryTake(out line)) Command(line.Trim());
                     else if (lines.IsCompleted) break;
                 }
-                currentEvent = new Event { keyCode = keyDown };
+                currentEvent = new Event { keyCode = keyDown, type = keyDown == KeyCode.None ? EventType.Repaint : EventType.KeyDown };
                 beforeUpdate();
 
                 foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "Update", null);

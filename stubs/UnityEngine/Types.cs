@@ -52,8 +52,11 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow
     }
 
+    public enum EventType { Repaint, KeyDown }
+
     public class Event
     {
+        public EventType type;
         public KeyCode keyCode;
         public static Event current { get { return Engine.currentEvent; } }
     }
