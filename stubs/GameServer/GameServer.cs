@@ -1,5 +1,5 @@
-// Stand-in for the game's server (not the real one): loopback TCP, the line protocol and the replies of
-// shared/DESIGN.md; the accounts in a text file, everything else in memory. Its console takes "admin TEXT" and "sys TEXT".
+// Stand-in for the game's server (not the real one): loopback TCP, the server's replies in the line protocol that it
+// shares with the client's replacement (one message a line); the accounts in a text file, everything else in memory. Its console takes "admin TEXT" and "sys TEXT".
 using System;
 using System.Collections.Generic;
 using System.IO;

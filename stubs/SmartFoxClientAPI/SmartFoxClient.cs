@@ -1,5 +1,5 @@
-// Replacement of the SmartFoxServer client library (not SmartFox's code): a TCP client speaking the
-// line protocol of shared/DESIGN.md; its reader thread queues the events, DispatchEvents raises them.
+// Replacement of the SmartFoxServer client library (not SmartFox's code): a TCP client speaking the line protocol
+// that it shares with the server's stand-in (one message a line); its reader thread queues the events, DispatchEvents raises them.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
