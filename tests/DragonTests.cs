@@ -11,10 +11,13 @@ public class DragonTests
         using Game game = new Game(server.Port);
         game.StartGame("saved");
         game.Expect("spritetext_level: 3");
-        for (int i = 0; i < 30 && !game.Output.Contains("scene: search"); i++)
+        // A 105 that carries the dragon options opens the stage (a frame later).
+        string reply = "";
+        for (int i = 0; i < 30 && reply.Split('%').Length < 4; i++)
         {
             game.Send("OnStartPress");
             game.Expect("GameResponse:105%1%");
+            reply = game.Expect("\n");
         }
         Assert.All(Game.Boards(game.Output), board => Assert.Equal(6, board.Length));
         game.Expect("scene: search");
