@@ -27,7 +27,7 @@ public class DragonTests
             game.Expect("winScore" + i + ": ");
             shown[i] = game.Expect("\n");
         }
-        Assert.Equal(new[] { 101, 202, 303, 404, 505 }, shown.Select(int.Parse).OrderBy(v => v));
+        Assert.Equal(reply.Split('%')[3].Split(',').Select(int.Parse).OrderBy(v => v), shown.Select(int.Parse).OrderBy(v => v));
         game.Send("show button_searchbegin");
         game.Expect("enabled=False");
         game.Send("wait 6", "show button_searchbegin");
