@@ -32,7 +32,7 @@ public class button_controller : MonoBehaviour
 
         if (type == 1)
         {
-            print("ggg:" + stoneController.listData[index][4] + Time.time);
+            print("ggg:" + stoneController.listData[stoneController.listindex][4] + Time.time);
             if (stoneController.listData[stoneController.listindex][4] == "需要")
             {
                 chose_panel.panelID = 9;

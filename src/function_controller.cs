@@ -165,7 +165,7 @@ public class function_controller : MonoBehaviour
 		
         guistyle = new GUIStyle();
         guistyle.font = f;
-        guistyle.normal.textColor = new Color(255f, 215f, 0f, 1f);
+        guistyle.normal.textColor = new Color(1f, 0.843f, 0f, 1f);
         guistyle1 = new GUIStyle();
         guistyle1.font = f;
         guistyle1.normal.textColor = new Color(0.364f, 0.090f, 0.043f, 1f);
@@ -1115,6 +1115,7 @@ public class function_controller : MonoBehaviour
     private void OnAdminMessage(string message)
     {
         getApplicationName = true;
+        applicationLevelName = Application.loadedLevelName;
         print("adminMessage:" + message + "  levelName:" + applicationLevelName);
         if (message != string.Empty && applicationLevelName != "login" && applicationLevelName != "init" && applicationLevelName != null)
         {
@@ -1177,6 +1178,7 @@ public class function_controller : MonoBehaviour
 		if (input == KeyCode.Alpha8) return "8";
 		if (input == KeyCode.Alpha9) return "9";
 		
+		if (input == KeyCode.Keypad0) return "numpad0";
 		if (input == KeyCode.Keypad1) return "numpad1";
 		if (input == KeyCode.Keypad2) return "numpad2";
 		if (input == KeyCode.Keypad3) return "numpad3";
@@ -1392,7 +1394,7 @@ public class function_controller : MonoBehaviour
                 }
             }
             else if (errorCause == "1" || errorCause == "2" || errorCause == "3" || errorCause == "4" ||
-                errorCause == "13" || errorCause == "14" || errorCause == "15" || errorCause == "17" ||
+                errorCause == "13" || errorCause == "14" || errorCause == "15" || errorCause == "16" || errorCause == "17" ||
                 errorCause == "19" || errorCause == "20" || errorCause == "21" || errorCause == "22" ||
                 errorCause == "26")
             {

@@ -33,7 +33,7 @@ public class init_controller : MonoBehaviour
         for (int i = 0; i < arg.Length;i++ )
         {
 			print("index"+i+":  "+arg[i]);
-            cmdStr += arg[i];
+            cmdStr += (i > 0 ? " " : "") + arg[i];
         }
 		loginSuccess = false;
 		loginFail = false;

@@ -14,6 +14,7 @@ public class login_controller : MonoBehaviour
     public static bool isKWAccount = false;
     private bool showTip = false;
     private bool loginSuccess = false;
+    private string loginKey;
     //---temp vars : end
     public static GameObject checkbox_right;
     public static GameObject KWcheckbox_right;
@@ -215,7 +216,7 @@ public class login_controller : MonoBehaviour
         {
             try
             {
-                loginPwd = "0:0:" + Encrypt(loginPwd);
+                loginKey = "0:0:" + Encrypt(loginPwd);
                 if (!SmartFox.Connection.IsConnected())
                 {
                     SmartFox.Connection.Connect(serverName, int.Parse(serverPort));
@@ -223,7 +224,7 @@ public class login_controller : MonoBehaviour
                 }
                 else
                 {
-                    SmartFox.Connection.Login("MyMultiGameRoom2", loginName, loginPwd);
+                    SmartFox.Connection.Login("MyMultiGameRoom2", loginName, loginKey);
                 }
                 lastLoginName = loginName;
                 PlayerPrefs.SetString("loginName", loginName);
@@ -261,7 +262,7 @@ public class login_controller : MonoBehaviour
         if (success)
         {
             print("Connection success !+ counter++");
-            SmartFox.Connection.Login("MyMultiGameRoom2", loginName, loginPwd);
+            SmartFox.Connection.Login("MyMultiGameRoom2", loginName, loginKey);
 
         }
         else

@@ -63,7 +63,7 @@ public class menu_controller : MonoBehaviour {
 		guistyle1 = new GUIStyle();
 		guistyle1.font = f1;
 		guistyle1.fontSize=22;
-		guistyle1.normal.textColor = new Color(255f, 215f, 0f, 1.0f);
+		guistyle1.normal.textColor = new Color(1f, 0.843f, 0f, 1.0f);
 		
 		UIButton btn_other=GameObject.Find("button_mainhelp").GetComponent<UIButton>();
 		btn_other.scriptWithMethodToInvoke=GameObject.Find("function_panel").GetComponent<function_controller>();
@@ -166,14 +166,16 @@ public class menu_controller : MonoBehaviour {
 		print("MenuMenuResponse:" + str+" :"+login_controller.counter++);
 		if(str.Contains("%"))
 		{
-			strArray = str.Split(new char[]{'%' },  System.StringSplitOptions.RemoveEmptyEntries );
+			string[] strArray = str.Split(new char[]{'%' },  System.StringSplitOptions.RemoveEmptyEntries );
 			switch(strArray[0])
 			{
 				case "100":
+					this.strArray = strArray;
 					loadGame = true;
 					break;
 				
 				case "101":
+					this.strArray = strArray;
 					if(strArray[2]=="0")
 					{
 						loadGame = true;
@@ -227,7 +229,7 @@ public class menu_controller : MonoBehaviour {
 				
 				case "151":
 					string[] amountAll = strArray[2].Split(new char[]{';' },  System.StringSplitOptions.RemoveEmptyEntries );
-					game_controller.itemAmount = new string[amountAll.Length];
+					game_controller.itemAmount = new string[game_controller.itemId.Length];
 					for(int k=0;k<amountAll.Length;k++)
 					{
 						string[] newInfo = amountAll[k].Split(new char[]{',' },  System.StringSplitOptions.RemoveEmptyEntries );

@@ -191,6 +191,7 @@ public class search_controller : MonoBehaviour
 			return;
 		}    
 		startButton.active=false;
+		UIB_searchbegin.controlIsEnabled=false;
 		SmartFox.Connection.SendXtMessage("roomext","103",null,"str",function_controller.RoomID) ;//开始扣分
 	}
 

@@ -72,6 +72,22 @@ public class DragonTests
         game.Expect("MenuMenuResponse:100%1%");
     }
 
+    // Return pressed again while the server's answer is on its way sends no second begin.
+    [Fact]
+    public void ReturnPressedAgainBeforeTheReply_SendsOneBegin()
+    {
+        using Server server = new Server("1.1", Stage);
+        using SlowLink link = new SlowLink(server.Port, 300);
+        using Game game = new Game(link.Port);
+        game.StartGame("stage", "search");
+        game.Send("wait 6", "show button_searchbegin");
+        game.Expect("enabled=True");
+        game.Send("key Return", "key Return", "key Return");
+        game.Expect("SearchResponse:103%1%0%");
+        game.Expect("searchBegin!");
+        Assert.Single(link.Sent, line => line.StartsWith("xt%roomext%103%"));
+    }
+
     [Fact]
     public void BeginWithTheServerGone_GivesTip9()
     {

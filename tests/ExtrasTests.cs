@@ -82,7 +82,7 @@ public class ExtrasTests
     }
 
     [Fact]
-    public void Missions_ShowTheirCounts_ADoneOneIsClaimedWithTip13_AnOpenOneGivesTip16()
+    public void Missions_ShowTheirCounts_ADoneOneIsClaimedWithTip13_AnOpenOneGivesTip16_ThatClears()
     {
         using Server server = new Server();
         using Game game = new Game(server.Port);
@@ -99,6 +99,7 @@ public class ExtrasTests
         Assert.Contains("GameResponse:124%1%0%" + (total + 50), game.Output);
         game.Send("Mission2Done");
         game.Expect("field 0: 未知错误!");
+        game.Expect("gui:\n  label: 任务1");
     }
 
     [Fact]

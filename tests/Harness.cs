@@ -133,3 +133,59 @@ public sealed class Server : IDisposable
 
     public void Dispose() { Stand.Stop(); }
 }
+
+// A slow network between the game and the server: each line from the server reaches the game DelayMs late;
+// the lines that the game sends are kept in Sent.
+public sealed class SlowLink : IDisposable
+{
+    readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+    readonly List<string> sent = new List<string>();
+    public readonly int Port;
+
+    public SlowLink(int serverPort, int delayMs)
+    {
+        listener.Start();
+        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient game = listener.AcceptTcpClient(), server = new TcpClient();
+                    server.Connect(IPAddress.Loopback, serverPort);
+                    Pass(game, server, 0, sent);
+                    Pass(server, game, delayMs, null);
+                }
+            }
+            catch (SocketException) { }
+        }) { IsBackground = true }.Start();
+    }
+
+    public string[] Sent { get { lock (sent) return sent.ToArray(); } }
+
+    static void Pass(TcpClient from, TcpClient to, int delayMs, List<string> keep)
+    {
+        new Thread(() =>
+        {
+            try
+            {
+                StreamReader reader = new StreamReader(from.GetStream());
+                StreamWriter writer = new StreamWriter(to.GetStream()) { AutoFlush = true, NewLine = "\n" };
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    if (keep != null) lock (keep) keep.Add(line);
+                    Thread.Sleep(delayMs);
+                    writer.WriteLine(line);
+                }
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+            from.Close();
+            to.Close();
+        }) { IsBackground = true }.Start();
+    }
+
+    public void Dispose() { listener.Stop(); }
+}

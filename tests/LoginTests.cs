@@ -136,16 +136,13 @@ public class LoginTests
     }
 
     [Fact]
-    public void AdminMessages_ShowAsTip11_FromTheSecondOn()
+    public void AdminMessages_ShowAsTip11()
     {
         using Server server = new Server();
         using Game game = new Game(server.Port);
         game.LogIn("alice");
         game.Expect("spritetext_mainscore: 100000");
         server.Stand.Command("admin first");
-        game.Expect("adminMessage:first");
-        server.Stand.Command("admin second");
-        game.Expect("field 0: second");
-        Assert.DoesNotContain("field 0: first", game.Output);
+        game.Expect("field 0: first");
     }
 }
