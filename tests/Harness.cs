@@ -134,7 +134,7 @@ public sealed class Server : IDisposable
     public void Dispose() { Stand.Stop(); }
 }
 
-// A slow network between the game and the server: each line from the server reaches the game DelayMs late;
+// A slow network between the game and the server: each line from the server reaches the game delayMs ms late;
 // the lines that the game sends are kept in Sent.
 public sealed class SlowLink : IDisposable
 {
