@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 using SmartFoxClientAPI.Data;
 
 public class search_controller : MonoBehaviour
@@ -49,9 +48,6 @@ public class search_controller : MonoBehaviour
 
 	public GameObject    down_Radio;
 	public GameObject    DragonBallTo_Radio;
-
-	private static Dictionary<string,int> n;
-	private static Dictionary<string,int> o;
 
 	private int counter = 10;
 
