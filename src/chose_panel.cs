@@ -437,10 +437,10 @@ public class chose_panel : MonoBehaviour
                     Vector3 pos3 = new Vector3(-1f, 0.3f, -3f);
                     Vector3 pos4 = new Vector3(1.3f, 0.3f, -3f);
                     int looklistindex = stoneController.listindex;//record looknumber
-                    string looklistindex_temp0 = stoneController.listData[looklistindex][8];
-                    string looklistindex_temp1 = stoneController.listData[looklistindex][6];
-                    string looklistindex_temp2 = stoneController.listData[looklistindex][7];
-                    string looklistindex_temp3 = stoneController.listData[looklistindex][3];
+                    string ownerChoice = stoneController.listData[looklistindex][8];
+                    string challengeChoice = stoneController.listData[looklistindex][6];
+                    string betResult = stoneController.listData[looklistindex][7];
+                    string betScore = stoneController.listData[looklistindex][3];
                     for (int i = 0; i < jiesuan_panel.transform.GetChildCount(); i++)
                     {
                         GameObject temp = jiesuan_panel.transform.GetChild(i).gameObject;
@@ -450,7 +450,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "shitou")
                         {
-                            if (looklistindex_temp0 == "0")
+                            if (ownerChoice == "0")
                             {
                                 temp.active = true;
                                 temp.transform.position = pos3;
@@ -463,7 +463,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "shitou2")
                         {
-                            if (looklistindex_temp1 == "0")
+                            if (challengeChoice == "0")
                             {
                                 temp.active = true;
                                 temp.transform.position = pos4;
@@ -476,7 +476,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "jiandao")
                         {
-                            if (looklistindex_temp0 == "1")
+                            if (ownerChoice == "1")
                             {
                                 temp.active = true;
                                 temp.transform.position = pos3;
@@ -489,7 +489,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "jiandao2")
                         {
-                            if (looklistindex_temp1 == "1")
+                            if (challengeChoice == "1")
                             {
                                 temp.active = true;
                                 temp.transform.position = pos4;
@@ -502,7 +502,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "bu")
                         {
-                            if (looklistindex_temp0 == "2")
+                            if (ownerChoice == "2")
                             {
                                 temp.active = true;
                                 temp.transform.position = pos3;
@@ -515,7 +515,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "bu2")
                         {
-                            if (looklistindex_temp1 == "2")
+                            if (challengeChoice == "2")
                             {
                                 temp.active = true;
                                 temp.transform.position = pos4;
@@ -528,7 +528,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "plane")
                         {
-                            if (looklistindex_temp2 == "2")
+                            if (betResult == "2")
                             {
                                 temp.active = true;
                             }
@@ -540,21 +540,21 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "betscore")
                         {
-                            print(looklistindex_temp3 + ":" + looklistindex_temp2);
-                            if ((looklistindex_temp2 == "2") || (looklistindex_temp2 == "3"))
+                            print(betScore + ":" + betResult);
+                            if ((betResult == "2") || (betResult == "3"))
                             {
                                 temp.active = false;
                             }
                             else
                             {
                                 temp.active = true;
-                                temp.GetComponent<SpriteText>().Text = looklistindex_temp3;
+                                temp.GetComponent<SpriteText>().Text = betScore;
                             }
 
                         }
                         else if (temp.name == "result")
                         {
-                            if ((looklistindex_temp2 == "2") || (looklistindex_temp2 == "3"))
+                            if ((betResult == "2") || (betResult == "3"))
                             {
                                 temp.active = false;
                             }
@@ -566,7 +566,7 @@ public class chose_panel : MonoBehaviour
                         }
                         else if (temp.name == "timeout")
                         {
-                            if (looklistindex_temp2 == "3")
+                            if (betResult == "3")
                             {
                                 temp.active = true;
                             }
