@@ -85,7 +85,7 @@ public class Piece : MonoBehaviour
 
     void UpdateTargetY()
     {
-        targetY = (int.Parse(targetY) - 1).ToString() + string.Empty;
+        targetY = (int.Parse(targetY) - 1).ToString();
         this.gameObject.name = "x" + targetX + "y" + targetY;
     }
 

@@ -55,7 +55,7 @@ public class sliderController : MonoBehaviour
 			times              = Mathf.Round(UIS_score.Value/0.05f);
 			game_controller.scoreEachType =times*10;
 			game_controller.ST_scoreeachtype.Text=times*10+"";
-			game_control.SendMessage("changeScoreBy10",(string)"");  
+			game_control.SendMessage("changeScoreBy10","");  
 		}
 	}
 }

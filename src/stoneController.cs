@@ -310,7 +310,7 @@ public class stoneController : MonoBehaviour
 			}
 		}
 		scoreStr = score.ToString("#,###");
-		UIS_betscore.Value = (float)score / (float)currentTotalScore;
+		UIS_betscore.Value = (float)score / currentTotalScore;
 	}
 	private void ScoreSub()
 	{
@@ -319,7 +319,7 @@ public class stoneController : MonoBehaviour
 			score -= 100;
 		}
 		scoreStr = score.ToString("#,###");
-		UIS_betscore.Value = (float)score / (float)currentTotalScore;
+		UIS_betscore.Value = (float)score / currentTotalScore;
 	}
 	private void ScoreMax()
 	{
