@@ -171,7 +171,7 @@ public class function_controller : MonoBehaviour
         guistyle1.normal.textColor = new Color(0.364f, 0.090f, 0.043f, 1f);
 
 		guistyle2 = new GUIStyle();
-		guistyle2.normal.textColor = new Color(Color.black.r, Color.black.g, Color.black.b, Color.black.a);
+		guistyle2.normal.textColor = Color.black;
 
         guistyle3 = new GUIStyle();
         guistyle3.font = f;
@@ -325,7 +325,7 @@ public class function_controller : MonoBehaviour
 			{
                 ListenInput();
 
-                if (InputKeyCode != 0)
+                if (InputKeyCode != KeyCode.None)
                 {
                     string nameOfFocusedControl = GUI.GetNameOfFocusedControl();
                     if (nameOfFocusedControl == "input1" && config1checked)
